@@ -1,0 +1,14 @@
+// Stand-in for Unity's pointer events (UnityEngine.EventSystems), which can't be had here; the host
+// calls OnPointerDown when it clicks an object.
+namespace UnityEngine.EventSystems
+{
+    public class PointerEventData
+    {
+        public Vector2 position;
+    }
+
+    public interface IPointerDownHandler
+    {
+        void OnPointerDown(PointerEventData eventData);
+    }
+}
