@@ -508,16 +508,16 @@ public class DuckController : MonoBehaviour
                 {
                     //Sum of the traits weighted by the selection factors
                     float score =
-                        m_data.Selection[0] * m_data.Lifespan +
-                        m_data.Selection[1] * m_data.Size +
-                        m_data.Selection[2] * m_data.Agility_Land +
-                        m_data.Selection[3] * m_data.Agility_Water +
-                        m_data.Selection[4] * m_data.Agility_Air +
-                        m_data.Selection[5] * m_data.DiseaseResist +
-                        m_data.Selection[6] * m_data.Parenting +
-                        m_data.Selection[7] * (m_data.Huddle ? 1 : 0) +
-                        m_data.Selection[8] * (m_data.PlantDigestion ? 1 : 0) +
-                        m_data.Selection[9] * (m_data.InsectDigestion ? 1 : 0) ;
+                        m_data.Selection[0] * suitor.m_data.Lifespan +
+                        m_data.Selection[1] * suitor.m_data.Size +
+                        m_data.Selection[2] * suitor.m_data.Agility_Land +
+                        m_data.Selection[3] * suitor.m_data.Agility_Water +
+                        m_data.Selection[4] * suitor.m_data.Agility_Air +
+                        m_data.Selection[5] * suitor.m_data.DiseaseResist +
+                        m_data.Selection[6] * suitor.m_data.Parenting +
+                        m_data.Selection[7] * (suitor.m_data.Huddle ? 1 : 0) +
+                        m_data.Selection[8] * (suitor.m_data.PlantDigestion ? 1 : 0) +
+                        m_data.Selection[9] * (suitor.m_data.InsectDigestion ? 1 : 0) ;
 
                     // A strictly positive score is needed, so if every weight is zero the duck
                     // never mates.

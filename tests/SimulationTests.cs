@@ -1,0 +1,222 @@
+using System.Collections.Generic;
+using System.Linq;
+using ChartAndGraph;
+using UnityEngine;
+using Xunit;
+
+public class SimulationTests
+{
+    static DuckTraits Traits(int value, bool flag, params int[] priorities)
+    {
+        return new DuckTraits
+        {
+            bodySize = Mathf.Clamp(value, 1, 5), agilityGround = value, agilityWater = value, agilityAir = value,
+            parenting = value, diseaseResist = value, insectDigestion = flag, plantDigestion = flag, huddle = flag,
+            priorities = priorities.Length == 4 ? priorities : new[] { 0, 1, 2, 3 },
+        };
+    }
+
+    static SimulationSettings Settings(params DuckTraits[] seeds)
+    {
+        TestGame.Reset();
+        SimulationSettings settings = TestGame.Settings();
+        settings.m_seedPopTraits = new List<DuckTraits>(seeds);
+        settings.LifeSpan = 50;
+        settings.MutationRate = 0;
+        return settings;
+    }
+
+    /// <summary>
+    /// The simulation's objects as the game scene holds them; the first frame starts the run.
+    /// </summary>
+    static SimulationManager Run()
+    {
+        GameObject prefab = new GameObject("Duck");
+        prefab.SetActive(false);
+        prefab.tag = "Duck";
+        prefab.AddComponent<SpriteRenderer>();
+        prefab.AddComponent<Animator>();
+        prefab.AddComponent<CircleCollider2D>();
+        prefab.AddComponent<DuckController>().SpecialDuckAnims = new AnimatorOverrideController[8];
+        EndGraphController graph = TestGame.Add<EndGraphController>("EndGraph");
+        graph.m_graph = graph.gameObject.AddComponent<GraphChart>();
+        graph.gameObject.SetActive(false);
+        SimulationManager manager = TestGame.Add<SimulationManager>("SimulationManager");
+        manager.m_duckPrefab = prefab;
+        manager.m_endGraph = graph;
+        manager.m_spawnArea = new Rect(-50f, -50f, 100f, 100f);
+        EngineLoop.Step(0f);
+        return manager;
+    }
+
+    static List<DuckController> LiveDucks()
+    {
+        return EngineLoop.Roots.Select(t => t.GetComponent<DuckController>()).Where(d => d != null && d.gameObject.activeSelf).ToList();
+    }
+
+    static List<Vector2> Graph(SimulationManager manager)
+    {
+        return manager.m_endGraph.m_graph.DataSource.Shown["Data"];
+    }
+
+    [Fact]
+    public void ARunGoesFromTheSeedDucksToItsEndGraph()
+    {
+        SimulationSettings settings = Settings(Traits(5, false), Traits(5, true), Traits(2, false));
+        settings.LifeSpan = 3;
+        SimulationManager manager = Run();
+        Assert.Equal(3, LiveDucks().Count);
+        Assert.True(manager.m_isSimulating);
+
+        for (int i = 0; i < 40 && manager.m_isSimulating; i++)
+        {
+            EngineLoop.Step(1f);
+        }
+
+        Assert.False(manager.m_isSimulating);
+        Assert.Empty(LiveDucks());
+        Assert.True(manager.m_endGraph.gameObject.activeSelf);
+        List<Vector2> counts = Graph(manager);
+        Assert.Equal(3, counts.Count);
+        Assert.Equal(0f, counts[2].y);
+        Assert.Equal(2, settings.m_iterationCount);
+    }
+
+    [Fact]
+    public void SeedPrioritiesBecomeActionCodesByRow()
+    {
+        Settings(Traits(5, false, 2, 0, 3, 1));
+        Run();
+        Assert.Equal(new[] { 1, 3, 0, 2 }, LiveDucks()[0].m_data.Priorities);
+    }
+
+    [Fact]
+    public void APregnantDuckLaysDucklingsOfItsTwoParentsAndIsIdleAgain()
+    {
+        Settings(Traits(10, true, 0, 3, 1, 2));
+        Run();
+        DuckController mother = LiveDucks()[0];
+        DuckController.DuckData father = mother.m_data;
+        father.Size = 1;
+        father.Agility_Land = father.Agility_Water = father.Agility_Air = father.DiseaseResist = 0;
+        father.Huddle = father.PlantDigestion = father.InsectDigestion = false;
+        mother.m_babyMate = father;
+        mother.ChangeState(DuckController.DuckState.Pregnant);
+
+        EngineLoop.Step(1f);
+
+        List<DuckController> ducklings = LiveDucks().Where(d => d != mother).ToList();
+        Assert.Equal(3, ducklings.Count);
+        Assert.Equal(DuckController.DuckState.Idle, mother.m_state);
+        foreach (DuckController duckling in ducklings)
+        {
+            Assert.Contains(duckling.m_data.Size, new[] { 1, 5 });
+            Assert.Contains(duckling.m_data.Agility_Water, new[] { 0, 10 });
+            Assert.Equal(10, duckling.m_data.Parenting);
+            // Laid where the mother stands; both walked for the rest of the frame.
+            Assert.InRange((duckling.transform.position - mother.transform.position).magnitude, 0f, 20.01f);
+        }
+        Assert.Contains(ducklings, d => d.m_data.Size == 1);
+        Assert.Contains(ducklings, d => d.m_data.Size == 5);
+    }
+
+    [Fact]
+    public void MutationStaysWithinTheEditorsRanges()
+    {
+        foreach (int edge in new[] { 0, 10 })
+        {
+            SimulationSettings settings = Settings(Traits(edge, true, 0, 3, 1, 2));
+            settings.MutationRate = 100;
+            Run();
+            DuckController mother = LiveDucks()[0];
+            mother.m_data.Parenting = 10;
+            mother.m_babyMate = mother.m_data;
+            mother.ChangeState(DuckController.DuckState.Pregnant);
+
+            EngineLoop.Step(1f);
+
+            Assert.Equal(4, LiveDucks().Count);
+            foreach (DuckController duckling in LiveDucks().Where(d => d != mother))
+            {
+                DuckController.DuckData data = duckling.m_data;
+                Assert.InRange(data.Size, edge == 0 ? 1 : 4, edge == 0 ? 2 : 5);
+                foreach (int trait in new[] { data.Agility_Land, data.Agility_Water, data.Agility_Air, data.DiseaseResist })
+                {
+                    Assert.InRange(trait, edge == 0 ? 0 : 9, edge == 0 ? 1 : 10);
+                }
+                Assert.False(data.Huddle || data.PlantDigestion || data.InsectDigestion);
+            }
+        }
+    }
+
+    [Fact]
+    public void APressureKillsADuckWithoutTheTraitAndSparesOneWithIt()
+    {
+        foreach (string pressure in new[] { "predator", "disease", "cold" })
+        {
+            SimulationSettings settings = Settings(Traits(0, false), Traits(10, true));
+            settings.m_predatorWater = pressure == "predator" ? 100 : 0;
+            settings.m_disease = pressure == "disease" ? 100 : 0;
+            settings.m_cold = pressure == "cold" ? 100 : 0;
+            Run();
+            DuckController weak = LiveDucks()[0];
+            DuckController strong = LiveDucks()[1];
+
+            EngineLoop.Step(1f);
+
+            Assert.True(weak.m_isKilled, pressure);
+            if (pressure != "cold")
+            {
+                Assert.False(strong.m_isKilled, pressure);
+            }
+        }
+
+        // Huddling halves the cold's toll.
+        SimulationSettings cold = Settings(Enumerable.Range(0, 40).Select(i => Traits(10, true)).ToArray());
+        cold.m_cold = 100;
+        Run();
+        EngineLoop.Step(1f);
+        Assert.InRange(LiveDucks().Count, 10, 30);
+    }
+
+    [Fact]
+    public void PlayModeEndsAtCycle35()
+    {
+        SimulationSettings settings = Settings(Traits(10, false));
+        settings.m_isGameMode = true;
+        SimulationManager manager = Run();
+
+        for (int i = 0; i < 34; i++)
+        {
+            EngineLoop.Step(1f);
+        }
+        Assert.True(manager.m_isSimulating);
+        EngineLoop.Step(1f);
+
+        Assert.False(manager.m_isSimulating);
+        Assert.Equal(35, Graph(manager).Count);
+        Assert.Equal(1f, Graph(manager)[34].y);
+    }
+
+    [Fact]
+    public void FindMatePicksTheBetterScoringFemale()
+    {
+        Settings(Traits(2, false, 1, 2, 3, 0), Traits(2, false), Traits(8, true));
+        Run();
+        DuckController male = LiveDucks()[0];
+        DuckController plain = LiveDucks()[1];
+        DuckController fine = LiveDucks()[2];
+        male.m_isFemale = false;
+        foreach (DuckController female in new[] { plain, fine })
+        {
+            female.m_isFemale = true;
+            female.m_mateAvailable = true;
+        }
+
+        male.Tick();
+
+        Assert.Equal(DuckController.DuckState.Pregnant, fine.m_state);
+        Assert.Equal(male.m_data.Agility_Air, fine.m_babyMate.Agility_Air);
+        Assert.NotEqual(DuckController.DuckState.Pregnant, plain.m_state);
+    }
+}
