@@ -121,6 +121,15 @@ public class ExperimentSettingsScreen : MonoBehaviour
         diseaseObj.GetComponentInChildren<Slider>().onValueChanged.AddListener(delegate { UpdateDisease(); });
         coldObj.GetComponentInChildren<Slider>().onValueChanged.AddListener(delegate { UpdateCold(); });
 
+        predGroundObj.GetComponentInChildren<InputField>().onValueChanged.AddListener(delegate { UpdatePredGroundSlider(); });
+        predWaterObj.GetComponentInChildren<InputField>().onValueChanged.AddListener(delegate { UpdatePredWaterSlider(); });
+        predAirObj.GetComponentInChildren<InputField>().onValueChanged.AddListener(delegate { UpdatePredAirSlider(); });
+        foodGroundObj.GetComponentInChildren<InputField>().onValueChanged.AddListener(delegate { UpdateFoodGroundSlider(); });
+        foodWaterObj.GetComponentInChildren<InputField>().onValueChanged.AddListener(delegate { UpdateFoodWaterSlider(); });
+        foodAirObj.GetComponentInChildren<InputField>().onValueChanged.AddListener(delegate { UpdateFoodAirSlider(); });
+        diseaseObj.GetComponentInChildren<InputField>().onValueChanged.AddListener(delegate { UpdateDiseaseSlider(); });
+        coldObj.GetComponentInChildren<InputField>().onValueChanged.AddListener(delegate { UpdateColdSlider(); });
+
         scenarioDropdown.GetComponentInChildren<Dropdown>().onValueChanged.AddListener(delegate { UpdateScenario(); });
 
         // Listeners are attached by now, so the slider writes here fire the pressure handlers and
@@ -612,7 +621,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
 
     /// <summary>
     /// Text-side counterparts for the pressures. They clamp typed values to the slider's range, as
-    /// the per-duck text handlers do. Start never attaches these as listeners.
+    /// the per-duck text handlers do.
     /// </summary>
     void UpdatePredGroundSlider()
     {
@@ -691,7 +700,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
         if (diseaseObj.GetComponentInChildren<InputField>().text.Length == 0) { return; }
 
         disease = int.Parse(diseaseObj.GetComponentInChildren<InputField>().text);
-        Slider slider = agilityGrdObj.GetComponentInChildren<Slider>();
+        Slider slider = diseaseObj.GetComponentInChildren<Slider>();
         disease = (int)Mathf.Clamp(disease, slider.minValue, slider.maxValue);    // Keep the value in range
 
         diseaseObj.GetComponentInChildren<InputField>().text = disease.ToString();
@@ -896,15 +905,12 @@ public class ExperimentSettingsScreen : MonoBehaviour
 
 
     /// <summary>
-    /// Reads the mating toggle into the scenario flag. Turning it off also makes the parenting
-    /// slider non-interactive. This method never re-enables it.
+    /// Reads the mating toggle into the scenario flag. The parenting slider is interactive only
+    /// while mating is on.
     /// </summary>
     public void SetMatingSeason()
     {
         IsMatingOn = matingToggle.GetComponent<Toggle>().isOn;
-        if (!IsMatingOn)
-        {
-            parentingObj.GetComponentInChildren<Slider>().interactable = false;
-        }
+        parentingObj.GetComponentInChildren<Slider>().interactable = IsMatingOn;
     }
 }

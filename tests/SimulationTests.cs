@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using ChartAndGraph;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class SimulationTests
@@ -18,8 +18,8 @@ public class SimulationTests
 
     static SimulationSettings Settings(params DuckTraits[] seeds)
     {
-        TestGame.Reset();
-        SimulationSettings settings = TestGame.Settings();
+        TestGame.Start();
+        SimulationSettings settings = SimulationSettings.Instance;
         settings.m_seedPopTraits = new List<DuckTraits>(seeds);
         settings.LifeSpan = 50;
         settings.MutationRate = 0;
@@ -27,26 +27,13 @@ public class SimulationTests
     }
 
     /// <summary>
-    /// The simulation's objects as the game scene holds them; the first frame starts the run.
+    /// Loads the game scene; its first frame starts the run.
     /// </summary>
     static SimulationManager Run()
     {
-        GameObject prefab = new GameObject("Duck");
-        prefab.SetActive(false);
-        prefab.tag = "Duck";
-        prefab.AddComponent<SpriteRenderer>();
-        prefab.AddComponent<Animator>();
-        prefab.AddComponent<CircleCollider2D>();
-        prefab.AddComponent<DuckController>().SpecialDuckAnims = new AnimatorOverrideController[8];
-        EndGraphController graph = TestGame.Add<EndGraphController>("EndGraph");
-        graph.m_graph = graph.gameObject.AddComponent<GraphChart>();
-        graph.gameObject.SetActive(false);
-        SimulationManager manager = TestGame.Add<SimulationManager>("SimulationManager");
-        manager.m_duckPrefab = prefab;
-        manager.m_endGraph = graph;
-        manager.m_spawnArea = new Rect(-50f, -50f, 100f, 100f);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("SimulationGame");
         EngineLoop.Step(0f);
-        return manager;
+        return TestGame.Get<SimulationManager>("SimulationManager");
     }
 
     static List<DuckController> LiveDucks()
@@ -56,30 +43,83 @@ public class SimulationTests
 
     static List<Vector2> Graph(SimulationManager manager)
     {
-        return manager.m_endGraph.m_graph.DataSource.Shown["Data"];
+        return Graph(manager.m_endGraph);
+    }
+
+    static List<Vector2> Graph(EndGraphController graph)
+    {
+        return graph.m_graph.DataSource.Shown["Data"];
     }
 
     [Fact]
-    public void ARunGoesFromTheSeedDucksToItsEndGraph()
+    public void ARunFromTheExperimentScreenEndsInItsGraph()
     {
-        SimulationSettings settings = Settings(Traits(5, false), Traits(5, true), Traits(2, false));
-        settings.LifeSpan = 3;
-        SimulationManager manager = Run();
-        Assert.Equal(3, LiveDucks().Count);
+        TestGame.Start();
+        TestGame.Do("click Experiment", "click Start Experiment", "click Add Duck", "click Add Duck", "set Lifespan Field 3",
+            "set Ground Predators Field 0", "set Water Predators Field 0", "set Air Predators Field 0", "set Disease Field 0", "click Begin");
+        SimulationManager manager = TestGame.Get<SimulationManager>("SimulationManager");
+        List<DuckController> seeds = LiveDucks();
+        Assert.Equal(3, seeds.Count);
         Assert.True(manager.m_isSimulating);
 
-        for (int i = 0; i < 40 && manager.m_isSimulating; i++)
-        {
-            EngineLoop.Step(1f);
-        }
+        string log = TestGame.Output("wait 20");
 
         Assert.False(manager.m_isSimulating);
         Assert.Empty(LiveDucks());
+        Assert.All(seeds, d => Assert.True(d.m_isKilled));
+        Assert.Contains("Duck 1 died: Natural", log);
         Assert.True(manager.m_endGraph.gameObject.activeSelf);
         List<Vector2> counts = Graph(manager);
-        Assert.Equal(3, counts.Count);
-        Assert.Equal(0f, counts[2].y);
-        Assert.Equal(2, settings.m_iterationCount);
+        Assert.Equal(3f, counts[0].y);
+        Assert.Equal(0f, counts.Last().y);
+        Assert.DoesNotContain(0f, counts.Take(counts.Count - 1).Select(p => p.y));
+        Assert.Equal(2, SimulationSettings.Instance.m_iterationCount);
+
+        TestGame.Do("click Back To Menu");
+        Assert.Equal("MainMenu", TestGame.Scene);
+    }
+
+    [Fact]
+    public void ClickingADuckShowsItsDetails()
+    {
+        Settings(Traits(7, true));
+        Run();
+        TestGame.Do("click Duck 1");
+        DuckDetails details = TestGame.Get<DuckDetails>("Duck Details");
+        Assert.Equal(("50", "7", "0%"), (details.m_life.text, details.m_agiair.text, details.m_mtnrt.text));
+        Assert.Equal(7f, details.m_parentingSlider.value);
+        Assert.Equal(new Color(1f, 1f, 1f), details.m_huddleImage.color);
+        Assert.Equal("Duck", TestGame.Get<Image>("Duck Image").sprite.name);
+        Assert.Equal("Duck", AudioManager.Instance.audiosource.playedOneShots.Last().name);
+
+        TestGame.Do("click Close");
+        Assert.False(details.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheEndGraphShowsItsSeriesAndLeadsToTheNextIteration()
+    {
+        SimulationSettings settings = Settings(Traits(0, false), Traits(3, true));
+        settings.LifeSpan = 1;
+        Run();
+        GameObject.Find("Splash").SendMessage("DestroyMe");
+        TestGame.Do("wait 1");
+        Assert.False(GameObject.Find("Splash"));
+        EndGraphController graph = TestGame.Get<EndGraphController>("End Graph");
+        Assert.Equal(new[] { 0f }, Graph(graph).Select(p => p.y));
+
+        graph.MultipleGraph(new[] { 1, 2, 3 }, new[] { 4 }, new int[0]);
+        Assert.Equal(new[] { 3, 1, 0 }, new[] { "Data", "Data2", "Data3" }.Select(c => graph.m_graph.DataSource.Shown[c].Count));
+        graph.PopulateData(new[] { 5, 6 });
+        Assert.Equal(new[] { 2, 0, 0 }, new[] { "Data", "Data2", "Data3" }.Select(c => graph.m_graph.DataSource.Shown[c].Count));
+        Assert.Contains("Select Graph: 2", TestGame.Output("set Graph Selector 2"));
+
+        // The next iteration rebuilds the carried-over ducks.
+        TestGame.Do("click Next Iteration");
+        PlayModeSettingsScreen screen = TestGame.Get<PlayModeSettingsScreen>("Play Mode Settings");
+        Assert.Equal("#2", screen.iterationCount.text);
+        Assert.Equal(settings.m_seedPopTraits, screen.experimentSettings.ducks.Skip(1));
+        Assert.Equal("Duck #3", screen.experimentSettings.duckSelectButtons[2].GetComponentInChildren<Text>().text);
     }
 
     [Fact]
@@ -155,7 +195,7 @@ public class SimulationTests
         foreach (string pressure in new[] { "predator", "disease", "cold" })
         {
             SimulationSettings settings = Settings(Traits(0, false), Traits(10, true));
-            settings.m_predatorWater = pressure == "predator" ? 100 : 0;
+            settings.m_predatorLand = pressure == "predator" ? 100 : 0;
             settings.m_disease = pressure == "disease" ? 100 : 0;
             settings.m_cold = pressure == "cold" ? 100 : 0;
             Run();

@@ -1,30 +1,58 @@
+using System;
+using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Test helper: a fresh engine for each test (the engine is static), and objects built as a scene
-/// would hold them.
+/// Test helper: the game started afresh through the player (the engine is static), commands, and
+/// look-ups of what is on screen.
 /// </summary>
 public static class TestGame
 {
-    public static void Reset(int seed = 1)
+    public static void Start(int seed = 1)
     {
-        EngineLoop.Reset();
         PlayerPrefs.DeleteAll();
-        Random.InitState(seed);
+        UnityEngine.Random.InitState(seed);
+        Player.Start();
     }
 
-    public static T Add<T>(string name, Transform parent = null) where T : Component, new()
+    public static void Do(params string[] commands)
     {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go.AddComponent<T>();
+        foreach (string command in commands)
+        {
+            Player.Command(command);
+        }
     }
 
-    public static SimulationSettings Settings()
+    public static T Get<T>(string name)
     {
-        return Add<SimulationSettings>("SimulationSettings");
+        return Player.Find(name).GetComponent<T>();
+    }
+
+    public static string Scene
+    {
+        get { return SceneManager.GetActiveScene().name; }
+    }
+
+    /// <summary>
+    /// What the commands print.
+    /// </summary>
+    public static string Output(params string[] commands)
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            Do(commands);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
     }
 }
