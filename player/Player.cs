@@ -1,3 +1,5 @@
+// The console host, standing in for the Unity player: it runs frames and passes typed input to the
+// UI as a mouse and keyboard would.
 using System;
 using System.Globalization;
 using System.Text;
@@ -59,7 +61,8 @@ public static class Player
                 Set(Find(rest.Substring(0, Math.Max(split, 0))), rest.Substring(split + 1));
                 break;
             case "wait":
-                for (float t = FrameLength; t < float.Parse(rest, CultureInfo.InvariantCulture); t += FrameLength)
+                // The command's own frame below is the last of them.
+                for (int i = (int)Math.Round(float.Parse(rest, CultureInfo.InvariantCulture) / FrameLength); i > 1; i--)
                 {
                     EngineLoop.Step(FrameLength);
                 }
@@ -137,7 +140,7 @@ public static class Player
     static void Click(GameObject go)
     {
         Input.mousePosition = go.transform.position;
-        go.GetComponent<IPointerDownHandler>()?.OnPointerDown(new PointerEventData { position = go.transform.position });
+        go.GetComponent<IPointerDownHandler>()?.OnPointerDown(new PointerEventData());
         Button button = go.GetComponent<Button>();
         if (button != null && button.interactable)
         {

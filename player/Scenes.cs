@@ -1,3 +1,4 @@
+// The scenes, standing in for the Unity scene files: built in plain code when each loads.
 using System.Collections.Generic;
 using ChartAndGraph;
 using TMPro;

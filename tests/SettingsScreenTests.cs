@@ -179,7 +179,8 @@ public class SettingsScreenTests
         SimulationSettings s = SimulationSettings.Instance;
         Assert.Equal("SimulationGame", TestGame.Scene);
         Assert.Equal(new[] { ducks[2], ducks[4] }, s.m_seedPopTraits);
-        Assert.Equal((5, 10, 40, 20), (s.LifeSpan, s.MutationRate, s.m_foodLand, s.m_predatorLand));
+        Assert.Equal((5, 10), (s.LifeSpan, s.MutationRate));
+        Assert.Equal(new[] { 20, 20, 10, 40, 30, 30, 10, 0 }, new[] { s.m_predatorLand, s.m_predatorWater, s.m_predatorAir, s.m_foodLand, s.m_foodWater, s.m_foodAir, s.m_disease, s.m_cold });
         Assert.False(s.m_isPopulationUnlocked || s.m_isMatingOn);
     }
 

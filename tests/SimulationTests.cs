@@ -123,6 +123,36 @@ public class SimulationTests
     }
 
     [Fact]
+    public void ADuckWalksSpendsEnergyAndMigratesToRicherWater()
+    {
+        DuckTraits traits = Traits(5, false, 1, 2, 0, 3);
+        traits.bodySize = 2;
+        traits.diseaseResist = 3;
+        SimulationSettings settings = Settings(traits);
+        settings.m_foodLand = 10;
+        settings.m_foodWater = 100;
+        Run();
+        DuckController duck = LiveDucks()[0];
+        Vector3 start = duck.transform.position;
+        Assert.Equal(DuckController.Location.Land, duck.m_location);
+
+        TestGame.Do("wait 1");
+        Assert.NotEqual(start, duck.transform.position);
+        Assert.Equal(9.5f, duck.m_lastEnergy, 3);
+        Assert.True(duck.m_isTravelling);
+        Assert.Equal(10, duck.gameObject.layer);
+
+        // It travels straight on until it leaves the land.
+        for (int i = 0; i < 300 && duck.m_location == DuckController.Location.Land; i++)
+        {
+            TestGame.Do("");
+        }
+        Assert.Equal(DuckController.Location.Water, duck.m_location);
+        Assert.False(duck.m_isTravelling);
+        Assert.Equal("Swim", duck.GetComponent<Animator>().lastTrigger);
+    }
+
+    [Fact]
     public void SeedPrioritiesBecomeActionCodesByRow()
     {
         Settings(Traits(5, false, 2, 0, 3, 1));

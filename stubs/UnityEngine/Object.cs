@@ -52,11 +52,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public override string ToString()
-        {
-            return name;
-        }
-
         /// <summary>
         /// Takes effect at the end of the frame step, as in Unity.
         /// </summary>
@@ -94,10 +89,6 @@ namespace UnityEngine
         public int layer;
 
         public Transform transform { get; }
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {
