@@ -68,7 +68,7 @@ namespace UnityEngine
                 }
                 SceneManager.RaiseLoaded(scene);
             }
-            foreach (MonoBehaviour behaviour in LiveBehaviours())
+            foreach (MonoBehaviour behaviour in Live<MonoBehaviour>())
             {
                 if (!behaviour.m_started && IsLive(behaviour))
                 {
@@ -76,7 +76,7 @@ namespace UnityEngine
                     Send(behaviour, "Start");
                 }
             }
-            foreach (MonoBehaviour behaviour in LiveBehaviours())
+            foreach (MonoBehaviour behaviour in Live<MonoBehaviour>())
             {
                 if (behaviour.m_started && IsLive(behaviour))
                 {
@@ -117,28 +117,31 @@ namespace UnityEngine
             return !behaviour.m_destroyed && behaviour.m_enabled && behaviour.gameObject.activeInHierarchy;
         }
 
-        static List<MonoBehaviour> LiveBehaviours()
+        /// <summary>
+        /// The enabled behaviours of type T on active objects.
+        /// </summary>
+        internal static List<T> Live<T>() where T : Behaviour
         {
-            List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+            List<T> found = new List<T>();
             foreach (GameObject go in s_objects)
             {
                 if (go.activeInHierarchy)
                 {
                     foreach (Component component in go.m_components)
                     {
-                        if (component is MonoBehaviour behaviour && behaviour.m_enabled)
+                        if (component is T behaviour && behaviour.m_enabled)
                         {
-                            behaviours.Add(behaviour);
+                            found.Add(behaviour);
                         }
                     }
                 }
             }
-            return behaviours;
+            return found;
         }
 
         static void StepPhysics()
         {
-            List<Collider2D> colliders = Physics2D.ActiveColliders();
+            List<Collider2D> colliders = Live<Collider2D>();
             Dictionary<(Collider2D, Collider2D), bool> contacts = new Dictionary<(Collider2D, Collider2D), bool>();
             for (int i = 0; i < colliders.Count; i++)
             {
@@ -181,16 +184,9 @@ namespace UnityEngine
 
         static void SendToObject(Component target, string message, object argument)
         {
-            if (!target.gameObject.activeInHierarchy)
+            if (target.gameObject.activeInHierarchy)
             {
-                return;
-            }
-            foreach (Component component in target.gameObject.m_components.ToArray())
-            {
-                if (component is MonoBehaviour)
-                {
-                    Send(component, message, argument);
-                }
+                target.gameObject.SendMessage(message, new[] { argument });
             }
         }
 

@@ -171,11 +171,16 @@ namespace UnityEngine
 
         public void SendMessage(string methodName)
         {
+            SendMessage(methodName, new object[0]);
+        }
+
+        internal void SendMessage(string methodName, object[] arguments)
+        {
             foreach (Component component in m_components.ToArray())
             {
                 if (component is MonoBehaviour)
                 {
-                    EngineLoop.Send(component, methodName);
+                    EngineLoop.Send(component, methodName, arguments);
                 }
             }
         }

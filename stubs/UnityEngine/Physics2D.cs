@@ -41,31 +41,12 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        internal static List<Collider2D> ActiveColliders()
-        {
-            List<Collider2D> colliders = new List<Collider2D>();
-            foreach (GameObject go in EngineLoop.s_objects)
-            {
-                if (go.activeInHierarchy)
-                {
-                    foreach (Component component in go.m_components)
-                    {
-                        if (component is Collider2D collider && collider.enabled)
-                        {
-                            colliders.Add(collider);
-                        }
-                    }
-                }
-            }
-            return colliders;
-        }
-
         /// <summary>
         /// The active colliders, triggers too, whose circles meet the given one.
         /// </summary>
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
         {
-            return ActiveColliders().FindAll(c => c.Overlaps(point, radius)).ToArray();
+            return EngineLoop.Live<Collider2D>().FindAll(c => c.Overlaps(point, radius)).ToArray();
         }
     }
 }
