@@ -1,7 +1,9 @@
 // The console host, standing in for the Unity player: it runs frames and passes typed input to the
 // UI as a mouse and keyboard would.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using ChartAndGraph;
 using TMPro;
@@ -17,6 +19,9 @@ using UnityEngine.UI;
 public static class Player
 {
     public const float FrameLength = 0.1f;
+
+    // How many of the sound manager's one-shot sounds the last show printed.
+    static int s_shownSounds;
 
     public static void Main()
     {
@@ -38,6 +43,7 @@ public static class Player
     public static void Start()
     {
         EngineLoop.Reset();
+        s_shownSounds = 0;
         SceneManager.sceneLoaded -= Scenes.Build;
         SceneManager.sceneLoaded += Scenes.Build;
         SceneManager.LoadScene("MainMenu");
@@ -45,7 +51,7 @@ public static class Player
     }
 
     /// <summary>
-    /// click NAME, set NAME VALUE, wait SECONDS or show; then a frame runs.
+    /// click NAME, set NAME VALUE (set NAME empties a field), wait SECONDS or show; then a frame runs.
     /// </summary>
     public static void Command(string line)
     {
@@ -57,8 +63,17 @@ public static class Player
                 Click(Find(rest));
                 break;
             case "set":
+                // A field's name alone types an empty text.
+                GameObject field = Find(rest, false);
                 int split = rest.LastIndexOf(' ');
-                Set(Find(rest.Substring(0, Math.Max(split, 0))), rest.Substring(split + 1));
+                if (field != null && field.GetComponent<InputField>() != null)
+                {
+                    Set(field, "");
+                }
+                else
+                {
+                    Set(Find(rest.Substring(0, Math.Max(split, 0))), rest.Substring(split + 1));
+                }
                 break;
             case "wait":
                 // The command's own frame below is the last of them.
@@ -179,11 +194,27 @@ public static class Player
     }
 
     /// <summary>
-    /// The screen as text: each active object under its parent, with its UI values.
+    /// The screen as text: a line with the window, the view, the last frame's effects and the
+    /// sound, then each active object under its parent, with its UI values, art and position.
     /// </summary>
     public static string Show()
     {
         StringBuilder screen = new StringBuilder();
+        screen.Append("window ").Append(Screen.width).Append('x').Append(Screen.height).Append(Screen.fullScreen ? " full screen" : " windowed");
+        if (Camera.main != null)
+        {
+            screen.Append(", view ").Append(Camera.main.rect);
+        }
+        screen.Append(", effects [").AppendJoin(", ", Graphics.blits.Select(b => b.material == null ? "copy" : b.material.shader.name + " pass " + b.pass));
+        screen.Append("], volume ").Append(AudioListener.volume);
+        if (AudioManager.Instance != null)
+        {
+            List<AudioClip> played = AudioManager.Instance.audiosource.playedOneShots;
+            screen.Append(AudioManager.Instance.audiosource.isPlaying ? ", music on" : ", music off");
+            screen.Append(", sounds [").AppendJoin(", ", played.Skip(s_shownSounds).Select(c => c.name)).Append(']');
+            s_shownSounds = played.Count;
+        }
+        screen.AppendLine();
         foreach (Transform root in EngineLoop.Roots)
         {
             Show(root, 0, screen);
@@ -229,6 +260,23 @@ public static class Player
         if (duck != null)
         {
             screen.Append(" (").Append(duck.m_isFemale ? "female, " : "male, ").Append(duck.m_location).Append(", life ").Append(duck.m_life).Append(')');
+        }
+        Image image = go.GetComponent<Image>();
+        SpriteRenderer renderer = go.GetComponent<SpriteRenderer>();
+        Sprite sprite = image != null ? image.sprite : renderer != null ? renderer.sprite : null;
+        if (sprite != null)
+        {
+            screen.Append(" sprite ").Append(sprite.name);
+        }
+        Graphic graphic = go.GetComponent<Graphic>();
+        Color? color = graphic != null ? graphic.color : renderer != null ? renderer.color : null;
+        if (color.HasValue && !color.Value.Equals(new Color(1f, 1f, 1f)))
+        {
+            screen.Append(' ').Append(color.Value);
+        }
+        if (t.position.magnitude > 0f)
+        {
+            screen.Append(" at ").Append(t.position);
         }
         if (go.GetComponent<Selectable>() != null && Selectable.currentSelected == go.GetComponent<Selectable>())
         {

@@ -55,7 +55,7 @@ public class SettingsScreenTests
         TestGame.Do("set Lifespan Field 0");
         Assert.Equal(1, screen.lifespan);
 
-        TestGame.Get<InputField>("Body Size Field").text = "";
+        TestGame.Do("set Body Size Field");
         Assert.Equal(5, screen.ducks[0].bodySize);
     }
 

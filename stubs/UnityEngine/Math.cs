@@ -92,6 +92,11 @@ namespace UnityEngine
         {
             return new Vector3(a.x / d, a.y / d, a.z / d);
         }
+
+        public override string ToString()
+        {
+            return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ", " + z.ToString("F2") + ")";
+        }
     }
 
     public struct Quaternion
@@ -189,6 +194,11 @@ namespace UnityEngine
         public float yMax
         {
             get { return y + height; }
+        }
+
+        public override string ToString()
+        {
+            return "(x:" + x.ToString("F2") + ", y:" + y.ToString("F2") + ", width:" + width.ToString("F2") + ", height:" + height.ToString("F2") + ")";
         }
     }
 
