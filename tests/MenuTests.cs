@@ -101,7 +101,7 @@ public class MenuTests
         TestGame.Do("click Revert Resolution");
         Assert.Equal((1366, 768, false), (Screen.width, Screen.height, Screen.fullScreen));
 
-        // The next launch starts from the confirmed pair.
+        // The next launch reads the confirmed pair back from the saved prefs.
         Player.Start();
         Assert.Equal((1366, 768), (Screen.width, Screen.height));
     }

@@ -46,6 +46,7 @@ namespace UnityEngine
             s_contacts.Clear();
             s_pendingScene = null;
             Application.s_quitRequested = false;
+            PlayerPrefs.Forget();
             AudioListener.volume = 1f;
             Screen.SetResolution(1920, 1080, false);
             Input.mousePosition = new Vector3();

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -71,25 +72,68 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Kept in memory for the life of the process.
+    /// Kept in a small file in the user's application-data folder: read on first use, written by
+    /// SetInt and DeleteAll.
     /// </summary>
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, int> s_ints = new Dictionary<string, int>();
+        static readonly string s_path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Program", "PlayerPrefs.txt");
+        static Dictionary<string, int> s_ints;
+
+        static Dictionary<string, int> Ints
+        {
+            get
+            {
+                if (s_ints == null)
+                {
+                    s_ints = new Dictionary<string, int>();
+                    if (File.Exists(s_path))
+                    {
+                        foreach (string line in File.ReadAllLines(s_path))
+                        {
+                            int split = line.LastIndexOf('=');
+                            s_ints[line.Substring(0, split)] = int.Parse(line.Substring(split + 1), CultureInfo.InvariantCulture);
+                        }
+                    }
+                }
+                return s_ints;
+            }
+        }
+
+        /// <summary>
+        /// A new start of the game reads the file again.
+        /// </summary>
+        internal static void Forget()
+        {
+            s_ints = null;
+        }
 
         public static int GetInt(string key, int defaultValue)
         {
-            return s_ints.TryGetValue(key, out int value) ? value : defaultValue;
+            return Ints.TryGetValue(key, out int value) ? value : defaultValue;
         }
 
         public static void SetInt(string key, int value)
         {
-            s_ints[key] = value;
+            Ints[key] = value;
+            Save();
         }
 
         public static void DeleteAll()
         {
-            s_ints.Clear();
+            Ints.Clear();
+            Save();
+        }
+
+        static void Save()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(s_path));
+            List<string> lines = new List<string>();
+            foreach (KeyValuePair<string, int> pair in s_ints)
+            {
+                lines.Add(pair.Key + "=" + pair.Value.ToString(CultureInfo.InvariantCulture));
+            }
+            File.WriteAllLines(s_path, lines);
         }
     }
 
