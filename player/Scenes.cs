@@ -160,8 +160,7 @@ public static class Scenes
         PlayModeStart start = play.gameObject.AddComponent<PlayModeStart>();
         start.scenarios = Dropdown<Dropdown>("Scenario", play, "Catastrophe", "Epidemic", "Idyll");
         Button("Start Play Mode", play, start.StartPlayMode, true, AudioManager.Sounds.Start).onClick.AddListener(menu.PlayButtonStart);
-        Button("Start Experiment", menu.tabContents[1].transform, menu.ExperimentConfirm, true, AudioManager.Sounds.Start);
-        Button("Start Simulation Mode", menu.tabContents[1].transform, start.StartSimulationMode, true, AudioManager.Sounds.Start);
+        Button("Start Experiment", menu.tabContents[1].transform, start.StartSimulationMode, true, AudioManager.Sounds.Start);
         Label("Credits Text", menu.tabContents[2].transform, "Made by the duck team");
         Button("Confirm Quit", menu.tabContents[3].transform, menu.QuitConfirm);
 

@@ -37,13 +37,11 @@ public class MenuTests
         Assert.True(SimulationSettings.Instance.m_isGameMode);
         Assert.Equal(3, SimulationSettings.Instance.m_gameModeScenario);
 
-        TestGame.Do("click Main Menu", "click Experiment", "click Start Simulation Mode");
+        // After play mode, the experiment starts out of it.
+        TestGame.Do("click Main Menu", "click Experiment", "click Start Experiment");
         Assert.Equal("SimulationSettings", TestGame.Scene);
         Assert.False(SimulationSettings.Instance.m_isGameMode);
         Assert.Equal(0, SimulationSettings.Instance.m_gameModeScenario);
-
-        TestGame.Do("click Main Menu", "click Experiment", "click Start Experiment");
-        Assert.Equal("SimulationSettings", TestGame.Scene);
     }
 
     [Fact]
