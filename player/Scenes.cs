@@ -21,12 +21,15 @@ public static class Scenes
                 MainMenu();
                 break;
             case "SimulationSettings":
+                MainCamera();
                 ExperimentScreen(Make("Canvas", null).transform, false);
                 break;
             case "PlayModeSettings":
+                MainCamera();
                 PlayModeSettings();
                 break;
             case "SimulationGame":
+                MainCamera();
                 SimulationGame();
                 break;
         }
@@ -109,6 +112,23 @@ public static class Scenes
         return row;
     }
 
+    /// <summary>
+    /// Every scene's camera: kept at 16:9, with the two screen effects.
+    /// </summary>
+    static void MainCamera()
+    {
+        GameObject camera = Make("Main Camera", null);
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.AddComponent<ForceScreenRatio>();
+        ImageEffectController effect = camera.AddComponent<ImageEffectController>();
+        effect.postShader = new Shader { name = "PostEffect" };
+        effect.screenTint = new Color(1f, 1f, 1f);
+        effect.waveNumber = 3f;
+        effect.waveLength = 0.5f;
+        camera.AddComponent<ScanlineEffect>().material = new Material(new Shader { name = "Scanlines" });
+    }
+
     static void MainMenu()
     {
         Make<SimulationSettings>("SimulationSettings", null);
@@ -125,17 +145,7 @@ public static class Scenes
         audio.audiosource.clip = audio.BGM;
         Make<GameOptions>("GameOptions", null);
 
-        GameObject camera = Make("Main Camera", null);
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        camera.AddComponent<ForceScreenRatio>();
-        ImageEffectController effect = camera.AddComponent<ImageEffectController>();
-        effect.postShader = new Shader { name = "PostEffect" };
-        effect.screenTint = new Color(1f, 1f, 1f);
-        effect.waveNumber = 3f;
-        effect.waveLength = 0.5f;
-        camera.AddComponent<ScanlineEffect>().material = new Material(new Shader { name = "Scanlines" });
-
+        MainCamera();
         Transform canvas = Make("Canvas", null).transform;
         MainMenuController menu = Make<MainMenuController>("Menu", canvas);
         menu.defaultMat = new TMP_FontAsset { name = "Default" };

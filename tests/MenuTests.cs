@@ -119,6 +119,7 @@ public class MenuTests
     public void TheViewKeeps16By9()
     {
         TestGame.Start();
+        TestGame.Do("click Experiment", "click Start Experiment");
         Screen.SetResolution(1024, 768, false);
         TestGame.Do("");
         Assert.Equal(new Rect(0f, 0.125f, 1f, 0.75f), Camera.main.rect);
