@@ -4,6 +4,7 @@ using ChartAndGraph;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -74,10 +75,26 @@ public static class Scenes
         return button;
     }
 
+    /// <summary>
+    /// The scene's pointer-down event on a toggle: a click plays the toggle's sound.
+    /// </summary>
+    class ClickSound : MonoBehaviour, IPointerDownHandler
+    {
+        public void OnPointerDown(PointerEventData eventData)
+        {
+            GetComponent<PlaySoundOnClick>().PlaySound();
+        }
+    }
+
+    /// <summary>
+    /// A toggle that plays its sound when clicked.
+    /// </summary>
     static Toggle Toggle(string name, Transform parent, bool isOn)
     {
         Toggle toggle = Make<Toggle>(name, parent);
         toggle.isOn = isOn;
+        toggle.gameObject.AddComponent<PlaySoundOnClick>().sound = AudioManager.Sounds.Toggle;
+        toggle.gameObject.AddComponent<ClickSound>();
         return toggle;
     }
 

@@ -136,6 +136,7 @@ public class SimulationManager : MonoBehaviour
             m_endGraph.gameObject.SetActive(true);
             m_endGraph.PopulateData(m_liveCounts.ToArray());
             settings.m_iterationCount++;
+            AudioManager.Instance.PlaySound(AudioManager.Sounds.End);
         }
     }
 

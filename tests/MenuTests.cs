@@ -53,6 +53,8 @@ public class MenuTests
         Assert.Same(audio, AudioManager.Instance);
         Assert.Single(EngineLoop.Roots, t => t.GetComponent<AudioManager>() != null);
         Assert.Equal(new[] { "Button1", "Start", "Button1" }, audio.audiosource.playedOneShots.Select(c => c.name).Take(3));
+        TestGame.Do("click Full Screen");
+        Assert.Equal("Toggle", audio.audiosource.playedOneShots.Last().name);
 
         TestGame.Do("click Music On");
         Assert.True(audio.audiosource.isPlaying);

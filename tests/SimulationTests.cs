@@ -74,6 +74,7 @@ public class SimulationTests
         Assert.Equal(0f, counts.Last().y);
         Assert.DoesNotContain(0f, counts.Take(counts.Count - 1).Select(p => p.y));
         Assert.Equal(2, SimulationSettings.Instance.m_iterationCount);
+        Assert.Equal("End", AudioManager.Instance.audiosource.playedOneShots.Last().name);
 
         TestGame.Do("click Back To Menu");
         Assert.Equal("MainMenu", TestGame.Scene);
