@@ -155,43 +155,40 @@ public class SimulationManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Lays 1 + Parenting / 5 ducklings of the mother's and m_babyMate's traits, then makes the
-    /// mother available again.
+    /// Lays one duckling of the mother's and m_babyMate's traits, then makes the mother available
+    /// again.
     /// </summary>
     private void Lay(DuckController mother)
     {
         DuckController.DuckData m = mother.m_data;
         DuckController.DuckData f = mother.m_babyMate;
-        for (int i = 0; i < 1 + m.Parenting / 5; i++)
+        DuckController.DuckData data = new DuckController.DuckData
         {
-            DuckController.DuckData data = new DuckController.DuckData
-            {
-                Lifespan = Pick(m.Lifespan, f.Lifespan),
-                MutationRt = Pick(m.MutationRt, f.MutationRt),
-                Size = Pick(m.Size, f.Size),
-                Agility_Land = Pick(m.Agility_Land, f.Agility_Land),
-                Agility_Water = Pick(m.Agility_Water, f.Agility_Water),
-                Agility_Air = Pick(m.Agility_Air, f.Agility_Air),
-                DiseaseResist = Pick(m.DiseaseResist, f.DiseaseResist),
-                Parenting = Pick(m.Parenting, f.Parenting),
-                Huddle = Pick(m.Huddle, f.Huddle),
-                PlantDigestion = Pick(m.PlantDigestion, f.PlantDigestion),
-                InsectDigestion = Pick(m.InsectDigestion, f.InsectDigestion),
-                Priorities = Pick(m.Priorities, f.Priorities),
-                Selection = Pick(m.Selection, f.Selection)
-            };
-            float rate = data.MutationRt;
-            data.Size = Mutate(data.Size, 1, 5, rate);
-            data.Agility_Land = Mutate(data.Agility_Land, 0, 10, rate);
-            data.Agility_Water = Mutate(data.Agility_Water, 0, 10, rate);
-            data.Agility_Air = Mutate(data.Agility_Air, 0, 10, rate);
-            data.DiseaseResist = Mutate(data.DiseaseResist, 0, 10, rate);
-            data.Parenting = Mutate(data.Parenting, 0, 10, rate);
-            data.Huddle ^= Random.value < rate;
-            data.PlantDigestion ^= Random.value < rate;
-            data.InsectDigestion ^= Random.value < rate;
-            SpawnDuck(data, mother.m_location, mother.transform.position);
-        }
+            Lifespan = Pick(m.Lifespan, f.Lifespan),
+            MutationRt = Pick(m.MutationRt, f.MutationRt),
+            Size = Pick(m.Size, f.Size),
+            Agility_Land = Pick(m.Agility_Land, f.Agility_Land),
+            Agility_Water = Pick(m.Agility_Water, f.Agility_Water),
+            Agility_Air = Pick(m.Agility_Air, f.Agility_Air),
+            DiseaseResist = Pick(m.DiseaseResist, f.DiseaseResist),
+            Parenting = Pick(m.Parenting, f.Parenting),
+            Huddle = Pick(m.Huddle, f.Huddle),
+            PlantDigestion = Pick(m.PlantDigestion, f.PlantDigestion),
+            InsectDigestion = Pick(m.InsectDigestion, f.InsectDigestion),
+            Priorities = Pick(m.Priorities, f.Priorities),
+            Selection = Pick(m.Selection, f.Selection)
+        };
+        float rate = data.MutationRt;
+        data.Size = Mutate(data.Size, 1, 5, rate);
+        data.Agility_Land = Mutate(data.Agility_Land, 0, 10, rate);
+        data.Agility_Water = Mutate(data.Agility_Water, 0, 10, rate);
+        data.Agility_Air = Mutate(data.Agility_Air, 0, 10, rate);
+        data.DiseaseResist = Mutate(data.DiseaseResist, 0, 10, rate);
+        data.Parenting = Mutate(data.Parenting, 0, 10, rate);
+        data.Huddle ^= Random.value < rate;
+        data.PlantDigestion ^= Random.value < rate;
+        data.InsectDigestion ^= Random.value < rate;
+        SpawnDuck(data, mother.m_location, mother.transform.position);
         mother.ChangeState(DuckController.DuckState.Idle);
     }
 

@@ -162,33 +162,35 @@ public class SimulationTests
     }
 
     [Fact]
-    public void APregnantDuckLaysDucklingsOfItsTwoParentsAndIsIdleAgain()
+    public void APregnantDuckLaysADucklingOfItsTwoParentsAndIsIdleAgain()
     {
         Settings(Traits(10, true, 0, 3, 1, 2));
         Run();
         DuckController mother = LiveDucks()[0];
-        DuckController.DuckData father = mother.m_data;
-        father.Size = 1;
-        father.Agility_Land = father.Agility_Water = father.Agility_Air = father.DiseaseResist = 0;
-        father.Huddle = father.PlantDigestion = father.InsectDigestion = false;
-        mother.m_babyMate = father;
+        DuckController.DuckData m = mother.m_data;
+        DuckController.DuckData f = m;
+        f.Lifespan = 20;
+        f.Size = 1;
+        f.Agility_Land = f.Agility_Water = f.Agility_Air = f.DiseaseResist = f.Parenting = 0;
+        f.Huddle = f.PlantDigestion = f.InsectDigestion = false;
+        f.Priorities = new[] { 3, 2, 1, 0 };
+        mother.m_babyMate = f;
         mother.ChangeState(DuckController.DuckState.Pregnant);
 
         EngineLoop.Step(1f);
 
-        List<DuckController> ducklings = LiveDucks().Where(d => d != mother).ToList();
-        Assert.Equal(3, ducklings.Count);
+        DuckController duckling = Assert.Single(LiveDucks(), x => x != mother);
+        DuckController.DuckData d = duckling.m_data;
         Assert.Equal(DuckController.DuckState.Idle, mother.m_state);
-        foreach (DuckController duckling in ducklings)
+        // Each trait comes whole from one parent, and the duckling is laid where the mother stands.
+        foreach ((int child, int mothers, int fathers) in new[] { (d.Lifespan, m.Lifespan, f.Lifespan), (d.Size, m.Size, f.Size),
+            (d.Agility_Land, m.Agility_Land, f.Agility_Land), (d.Agility_Water, m.Agility_Water, f.Agility_Water),
+            (d.Agility_Air, m.Agility_Air, f.Agility_Air), (d.DiseaseResist, m.DiseaseResist, f.DiseaseResist), (d.Parenting, m.Parenting, f.Parenting) })
         {
-            Assert.Contains(duckling.m_data.Size, new[] { 1, 5 });
-            Assert.Contains(duckling.m_data.Agility_Water, new[] { 0, 10 });
-            Assert.Equal(10, duckling.m_data.Parenting);
-            // Laid where the mother stands; both walked for the rest of the frame.
-            Assert.InRange((duckling.transform.position - mother.transform.position).magnitude, 0f, 20.01f);
+            Assert.Contains(child, new[] { mothers, fathers });
         }
-        Assert.Contains(ducklings, d => d.m_data.Size == 1);
-        Assert.Contains(ducklings, d => d.m_data.Size == 5);
+        Assert.Contains(d.Priorities, new[] { m.Priorities, f.Priorities });
+        Assert.InRange((duckling.transform.position - mother.transform.position).magnitude, 0f, 20.01f);
     }
 
     [Fact]
@@ -206,7 +208,7 @@ public class SimulationTests
 
             EngineLoop.Step(1f);
 
-            Assert.Equal(4, LiveDucks().Count);
+            Assert.Equal(2, LiveDucks().Count);
             foreach (DuckController duckling in LiveDucks().Where(d => d != mother))
             {
                 DuckController.DuckData data = duckling.m_data;
