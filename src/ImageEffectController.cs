@@ -16,8 +16,8 @@ public class ImageEffectController : MonoBehaviour
 
     void Update()
     {
-        Shader.SetGlobalFloat("_waveLength", waveNumber);
-        Shader.SetGlobalFloat("_waveNumber", waveLength);
+        Shader.SetGlobalFloat("_waveLength", waveLength);
+        Shader.SetGlobalFloat("_waveNumber", waveNumber);
     }
 
     void OnRenderImage(RenderTexture src, RenderTexture dest)

@@ -143,7 +143,7 @@ public class MenuTests
         Assert.Equal(effect.screenTint, post.values["_screenTint"]);
         Assert.Null(Graphics.blits[1].material);
         Assert.Same(TestGame.Get<ScanlineEffect>("Main Camera").material, Graphics.blits[2].material);
-        Assert.Equal(effect.waveNumber, Shader.GetGlobalFloat("_waveLength"));
+        Assert.Equal((effect.waveLength, effect.waveNumber), (Shader.GetGlobalFloat("_waveLength"), Shader.GetGlobalFloat("_waveNumber")));
     }
 
     [Fact]
