@@ -30,6 +30,8 @@ public class GameOptions : MonoBehaviour
             SetResolution(1, false);
         else 
             SetResolution(ws, isFullscreen);
+        // Nothing was changed yet, so a revert keeps the size just set.
+        prevWS = windowSize;
     }
 
     public void SetResolution(int option, bool fullscreen)
