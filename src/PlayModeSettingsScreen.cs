@@ -104,7 +104,7 @@ public class PlayModeSettingsScreen : MonoBehaviour
         {
             case 1:
                 objective.text = "Survive a devastating event at Cycle 25, then reach at least 150 Ducks by the Cycle 35";
-                events.text = "Cycle 35 - Major Catastrophe";
+                events.text = "Cycle 25 - Major Catastrophe";
                 experimentSettings.predGroundObj.GetComponentInChildren<Slider>().value = 20.0f;
                 experimentSettings.predWaterObj.GetComponentInChildren<Slider>().value = 20.0f;
                 experimentSettings.predAirObj.GetComponentInChildren<Slider>().value = 10.0f;

@@ -188,7 +188,7 @@ public class SettingsScreenTests
     public void EachScenarioSetsItsObjectiveAndPressures()
     {
         int[][] pressures = { new[] { 20, 20, 10, 40, 30, 30, 10, 0 }, new[] { 20, 20, 10, 30, 40, 30, 0, 10 }, new[] { 5, 20, 20, 60, 50, 40, 5, 5 } };
-        string[] events = { "Cycle 35 - Major Catastrophe", "Cycle ?? - Epidemic Breakout", "Cycle 9 - We Duck Too Deep " };
+        string[] events = { "Cycle 25 - Major Catastrophe", "Cycle ?? - Epidemic Breakout", "Cycle 9 - We Duck Too Deep " };
         for (int scenario = 1; scenario <= 3; scenario++)
         {
             PlayModeSettingsScreen screen = PlayMode(scenario);
