@@ -140,7 +140,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
         predGround = (int)predGroundObj.GetComponentInChildren<Slider>().value;
         predWater = (int)predWaterObj.GetComponentInChildren<Slider>().value;
         predAir = (int)predAirObj.GetComponentInChildren<Slider>().value;
-        foodGround = (int)foodWaterObj.GetComponentInChildren<Slider>().value;
+        foodGround = (int)foodGroundObj.GetComponentInChildren<Slider>().value;
         foodWater = (int)foodWaterObj.GetComponentInChildren<Slider>().value;
         foodAir = (int)foodAirObj.GetComponentInChildren<Slider>().value;
         disease = (int)diseaseObj.GetComponentInChildren<Slider>().value;
@@ -364,9 +364,9 @@ public class ExperimentSettingsScreen : MonoBehaviour
 
     void UpdateLifespanText()
     {
-        // An empty field is skipped so the user can clear it while typing. Any other non-numeric
-        // text, e.g. "-", makes int.Parse throw.
-        if (lifespanObj.GetComponentInChildren<InputField>().text.Length == 0) { return; }
+        // A field that holds no whole number yet, e.g. empty or a lone "-", is skipped so the user
+        // can go on typing.
+        if (!int.TryParse(lifespanObj.GetComponentInChildren<InputField>().text, out _)) { return; }
 
         lifespan = int.Parse(lifespanObj.GetComponentInChildren<InputField>().text);
         Slider slider = lifespanObj.GetComponentInChildren<Slider>();
@@ -383,7 +383,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
 
     void UpdateMtnRtText()
     {
-        if (mutationRtObj.GetComponentInChildren<InputField>().text.Length == 0) { return; }
+        if (!int.TryParse(mutationRtObj.GetComponentInChildren<InputField>().text, out _)) { return; }
 
         mtnRate = int.Parse(mutationRtObj.GetComponentInChildren<InputField>().text);
         Slider slider = mutationRtObj.GetComponentInChildren<Slider>();
@@ -400,7 +400,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
     /// </summary>
     void UpdateBodySizeText() // also updates the selected duck
     {
-        if (bodySizeObj.GetComponentInChildren<InputField>().text.Length == 0) { return; }
+        if (!int.TryParse(bodySizeObj.GetComponentInChildren<InputField>().text, out _)) { return; }
 
         DuckTraits duck = ducks[selectedDuck];
         duck.bodySize = int.Parse(bodySizeObj.GetComponentInChildren<InputField>().text);
@@ -416,7 +416,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
 
     void UpdateAgiGrdText() // also updates the selected duck
     {
-        if (agilityGrdObj.GetComponentInChildren<InputField>().text.Length == 0) { return; }
+        if (!int.TryParse(agilityGrdObj.GetComponentInChildren<InputField>().text, out _)) { return; }
 
         DuckTraits duck = ducks[selectedDuck];
         duck.agilityGround = int.Parse(agilityGrdObj.GetComponentInChildren<InputField>().text);
@@ -430,7 +430,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
 
     void UpdateAgiWaterText() // also updates the selected duck
     {
-        if (agilityWaterObj.GetComponentInChildren<InputField>().text.Length == 0) { return; }
+        if (!int.TryParse(agilityWaterObj.GetComponentInChildren<InputField>().text, out _)) { return; }
 
         DuckTraits duck = ducks[selectedDuck];
         duck.agilityWater = int.Parse(agilityWaterObj.GetComponentInChildren<InputField>().text);
@@ -444,7 +444,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
 
     void UpdateAgiAirText() // also updates the selected duck
     {
-        if (agilityAirObj.GetComponentInChildren<InputField>().text.Length == 0) { return; }
+        if (!int.TryParse(agilityAirObj.GetComponentInChildren<InputField>().text, out _)) { return; }
 
         DuckTraits duck = ducks[selectedDuck];
         duck.agilityAir = int.Parse(agilityAirObj.GetComponentInChildren<InputField>().text);
@@ -458,7 +458,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
 
     void UpdateDiseaseText() // also updates the selected duck
     {
-        if (diseaseResistObj.GetComponentInChildren<InputField>().text.Length == 0) { return; }
+        if (!int.TryParse(diseaseResistObj.GetComponentInChildren<InputField>().text, out _)) { return; }
 
         DuckTraits duck = ducks[selectedDuck];
         duck.diseaseResist = int.Parse(diseaseResistObj.GetComponentInChildren<InputField>().text);
@@ -472,7 +472,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
 
     void UpdateParentingText() // also updates the selected duck
     {
-        if (parentingObj.GetComponentInChildren<InputField>().text.Length == 0) { return; }
+        if (!int.TryParse(parentingObj.GetComponentInChildren<InputField>().text, out _)) { return; }
 
         DuckTraits duck = ducks[selectedDuck];
         duck.parenting = int.Parse(parentingObj.GetComponentInChildren<InputField>().text);
@@ -625,7 +625,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
     /// </summary>
     void UpdatePredGroundSlider()
     {
-        if (predGroundObj.GetComponentInChildren<InputField>().text.Length == 0) { return; }
+        if (!int.TryParse(predGroundObj.GetComponentInChildren<InputField>().text, out _)) { return; }
 
         predGround = int.Parse(predGroundObj.GetComponentInChildren<InputField>().text);
         Slider RandomizeDucksslider = predGroundObj.GetComponentInChildren<Slider>();
@@ -637,7 +637,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
 
     void UpdatePredWaterSlider()
     {
-        if (predWaterObj.GetComponentInChildren<InputField>().text.Length == 0) { return; }
+        if (!int.TryParse(predWaterObj.GetComponentInChildren<InputField>().text, out _)) { return; }
 
         predWater = int.Parse(predWaterObj.GetComponentInChildren<InputField>().text);
         Slider slider = predWaterObj.GetComponentInChildren<Slider>();
@@ -649,7 +649,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
 
     void UpdatePredAirSlider()
     {
-        if (predAirObj.GetComponentInChildren<InputField>().text.Length == 0) { return; }
+        if (!int.TryParse(predAirObj.GetComponentInChildren<InputField>().text, out _)) { return; }
 
         predAir = int.Parse(predAirObj.GetComponentInChildren<InputField>().text);
         Slider slider = predAirObj.GetComponentInChildren<Slider>();
@@ -661,7 +661,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
 
     void UpdateFoodGroundSlider()
     {
-        if (foodGroundObj.GetComponentInChildren<InputField>().text.Length == 0) { return; }
+        if (!int.TryParse(foodGroundObj.GetComponentInChildren<InputField>().text, out _)) { return; }
 
         foodGround = int.Parse(foodGroundObj.GetComponentInChildren<InputField>().text);
         Slider slider = foodGroundObj.GetComponentInChildren<Slider>();
@@ -673,7 +673,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
 
     void UpdateFoodWaterSlider()
     {
-        if (foodWaterObj.GetComponentInChildren<InputField>().text.Length == 0) { return; }
+        if (!int.TryParse(foodWaterObj.GetComponentInChildren<InputField>().text, out _)) { return; }
 
         foodWater = int.Parse(foodWaterObj.GetComponentInChildren<InputField>().text);
         Slider slider = foodWaterObj.GetComponentInChildren<Slider>();
@@ -685,7 +685,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
 
     void UpdateFoodAirSlider()
     {
-        if (foodAirObj.GetComponentInChildren<InputField>().text.Length == 0) { return; }
+        if (!int.TryParse(foodAirObj.GetComponentInChildren<InputField>().text, out _)) { return; }
 
         foodAir = int.Parse(foodAirObj.GetComponentInChildren<InputField>().text);
         Slider slider = foodAirObj.GetComponentInChildren<Slider>();
@@ -697,7 +697,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
 
     void UpdateDiseaseSlider()
     {
-        if (diseaseObj.GetComponentInChildren<InputField>().text.Length == 0) { return; }
+        if (!int.TryParse(diseaseObj.GetComponentInChildren<InputField>().text, out _)) { return; }
 
         disease = int.Parse(diseaseObj.GetComponentInChildren<InputField>().text);
         Slider slider = diseaseObj.GetComponentInChildren<Slider>();
@@ -709,7 +709,7 @@ public class ExperimentSettingsScreen : MonoBehaviour
     
     void UpdateColdSlider()
     {
-        if (coldObj.GetComponentInChildren<InputField>().text.Length == 0) { return; }
+        if (!int.TryParse(coldObj.GetComponentInChildren<InputField>().text, out _)) { return; }
 
         cold = int.Parse(coldObj.GetComponentInChildren<InputField>().text);
         Slider slider = coldObj.GetComponentInChildren<Slider>();
