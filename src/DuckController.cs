@@ -277,17 +277,20 @@ public class DuckController : MonoBehaviour
                         }
                         else
                         {
-                            // From the air, water is tried before land, and both just set
-                            // travelling.
+                            // From the air, water is tried before land; the duck comes down and
+                            // travels as a land duck bound for water, or a water duck bound for
+                            // land, would.
                             if (waterValue > airValue)
                             {
                                 this.gameObject.layer = 10;
                                 m_isTravelling = true;
+                                m_location = Location.Land;
                             }
                             else if (landValue > airValue)
                             {
                                 this.gameObject.layer = 10;
                                 m_isTravelling = true;
+                                m_location = Location.Water;
                             }
                         }
 
@@ -541,8 +544,8 @@ public class DuckController : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns capacity minus upkeep. Example on land with agility 5, food 10, size 2, resist 3, no
-    /// diet: capacity 5, intake 2.5, upkeep 2.5 - 4 - 3 = -4.5, result 9.5.
+    /// Returns capacity plus intake minus upkeep. Example on land with agility 5, food 10, size 2,
+    /// resist 3, no diet: capacity 5, intake 2.5, upkeep 4 + 3, result 0.5.
     /// </summary>
     float CalculateExcessEnergy()
     {
@@ -591,7 +594,7 @@ public class DuckController : MonoBehaviour
         
         Debug.Log(this.gameObject.name + " intake: " + m_energyCapacity + " | output: " + energyOut);
 
-        return m_energyCapacity - energyOut;
+        return m_energyCapacity + energyOut;
     }
 
     private void OnTriggerExit2D(Collider2D collision)

@@ -139,7 +139,7 @@ public class SimulationTests
 
         TestGame.Do("wait 1");
         Assert.NotEqual(start, duck.transform.position);
-        Assert.Equal(9.5f, duck.m_lastEnergy, 3);
+        Assert.Equal(0.5f, duck.m_lastEnergy, 3);
         Assert.True(duck.m_isTravelling);
         Assert.Equal(10, duck.gameObject.layer);
 
@@ -151,6 +151,31 @@ public class SimulationTests
         Assert.Equal(DuckController.Location.Water, duck.m_location);
         Assert.False(duck.m_isTravelling);
         Assert.Equal("Swim", duck.GetComponent<Animator>().lastTrigger);
+    }
+
+    [Fact]
+    public void AFlyingDuckComesDownOnRicherWater()
+    {
+        DuckTraits traits = Traits(5, false, 1, 2, 0, 3);
+        traits.bodySize = 2;
+        traits.diseaseResist = 3;
+        SimulationSettings settings = Settings(traits);
+        settings.m_foodLand = 10;
+        settings.m_foodAir = 50;
+        Run();
+        DuckController duck = LiveDucks()[0];
+        TestGame.Do("wait 1");
+        Assert.Equal(DuckController.Location.Air, duck.m_location);
+
+        settings.m_foodWater = 100;
+        TestGame.Do("wait 1");
+        Assert.True(duck.m_isTravelling);
+        for (int i = 0; i < 300 && duck.m_isTravelling; i++)
+        {
+            TestGame.Do("");
+        }
+        Assert.False(duck.m_isTravelling);
+        Assert.Equal(DuckController.Location.Water, duck.m_location);
     }
 
     [Fact]
@@ -274,7 +299,7 @@ public class SimulationTests
     [Fact]
     public void FindMatePicksTheBetterScoringFemale()
     {
-        Settings(Traits(2, false, 1, 2, 3, 0), Traits(2, false), Traits(8, true));
+        Settings(Traits(2, false, 1, 2, 3, 0), Traits(2, false), Traits(8, true)).m_foodLand = 50;
         Run();
         DuckController male = LiveDucks()[0];
         DuckController plain = LiveDucks()[1];
