@@ -77,6 +77,7 @@ public class DuckController : MonoBehaviour
     {
         m_state = DuckState.Idle;
         m_location = m_parentLocation;
+        this.gameObject.layer = 8;
 
         if (m_location == Location.Air)
         {
@@ -93,6 +94,7 @@ public class DuckController : MonoBehaviour
 
         m_life = m_data.Lifespan;
         m_isMigrating = false;
+        m_isTravelling = false;
         m_mateAvailable = false;
         // Random.Range with ints excludes the upper bound, so this gives 0 or 1, each half the
         // time.
@@ -161,7 +163,7 @@ public class DuckController : MonoBehaviour
         }
 
         // Checks a circle of radius 10 centred 8.66 units below the duck; with no LandTrigger
-        // inside it the duck starts in water.
+        // inside it a duck that is not flying starts in water.
         Collider2D[] CheckLand = Physics2D.OverlapCircleAll(new Vector2(this.gameObject.transform.position.x, this.gameObject.transform.position.y- 8.66f), 10f); //test for land with an overlap circle below the starting location
 
         bool isLand = false;
@@ -172,7 +174,7 @@ public class DuckController : MonoBehaviour
                 isLand = true;
             }
         }
-        if (!isLand) {
+        if (!isLand && m_location != Location.Air) {
             this.GetComponent<Animator>().SetTrigger("Swim");
             this.gameObject.layer = 8;
             m_location = Location.Water;
@@ -310,8 +312,8 @@ public class DuckController : MonoBehaviour
                         remainingEnergy -= 20f;
 
                         // This is set after FindMate, so a female is only open to males that Tick
-                        // after her in the same step.
-                        m_mateAvailable = true;
+                        // after her in the same step, and never while she is pregnant.
+                        m_mateAvailable = m_state != DuckState.Pregnant;
 
                         break;
                     }
