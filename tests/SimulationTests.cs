@@ -51,6 +51,30 @@ public class SimulationTests
         return graph.m_graph.DataSource.Shown["Data"];
     }
 
+    /// <summary>
+    /// One migrant duck, of agility 5, size 2 and disease resistance 3, on poor land.
+    /// </summary>
+    static SimulationSettings Migrant()
+    {
+        DuckTraits traits = Traits(5, false, 1, 2, 0, 3);
+        traits.bodySize = 2;
+        traits.diseaseResist = 3;
+        SimulationSettings settings = Settings(traits);
+        settings.m_foodLand = 10;
+        return settings;
+    }
+
+    /// <summary>
+    /// Runs frames while the duck travels, for 30 seconds at most.
+    /// </summary>
+    static void Travel(DuckController duck)
+    {
+        for (int i = 0; i < 300 && duck.m_isTravelling; i++)
+        {
+            TestGame.Do("");
+        }
+    }
+
     [Fact]
     public void ARunFromTheExperimentScreenEndsInItsGraph()
     {
@@ -126,11 +150,7 @@ public class SimulationTests
     [Fact]
     public void ADuckWalksSpendsEnergyAndMigratesToRicherWater()
     {
-        DuckTraits traits = Traits(5, false, 1, 2, 0, 3);
-        traits.bodySize = 2;
-        traits.diseaseResist = 3;
-        SimulationSettings settings = Settings(traits);
-        settings.m_foodLand = 10;
+        SimulationSettings settings = Migrant();
         settings.m_foodWater = 100;
         Run();
         DuckController duck = LiveDucks()[0];
@@ -144,10 +164,7 @@ public class SimulationTests
         Assert.Equal(10, duck.gameObject.layer);
 
         // It travels straight on until it leaves the land.
-        for (int i = 0; i < 300 && duck.m_location == DuckController.Location.Land; i++)
-        {
-            TestGame.Do("");
-        }
+        Travel(duck);
         Assert.Equal(DuckController.Location.Water, duck.m_location);
         Assert.False(duck.m_isTravelling);
         Assert.Equal("Swim", duck.GetComponent<Animator>().lastTrigger);
@@ -156,11 +173,7 @@ public class SimulationTests
     [Fact]
     public void AFlyingDuckComesDownOnRicherWater()
     {
-        DuckTraits traits = Traits(5, false, 1, 2, 0, 3);
-        traits.bodySize = 2;
-        traits.diseaseResist = 3;
-        SimulationSettings settings = Settings(traits);
-        settings.m_foodLand = 10;
+        SimulationSettings settings = Migrant();
         settings.m_foodAir = 50;
         Run();
         DuckController duck = LiveDucks()[0];
@@ -170,10 +183,7 @@ public class SimulationTests
         settings.m_foodWater = 100;
         TestGame.Do("wait 1");
         Assert.True(duck.m_isTravelling);
-        for (int i = 0; i < 300 && duck.m_isTravelling; i++)
-        {
-            TestGame.Do("");
-        }
+        Travel(duck);
         Assert.False(duck.m_isTravelling);
         Assert.Equal(DuckController.Location.Water, duck.m_location);
     }
